@@ -127,7 +127,7 @@ class Board : System.Object {
                         // Steps toward row 0. Cells past the top are skipped and do not block.
                         if(i-p >= 0)
                         {
-                            if (board[(i-p),k] != currentCoinColor && board[(i-p),k]!= DefinedVars.CoinColor.Nothing)
+                            if (board[(i-p),k] != currentCoinColor && board[(i-p),k]!= DefinedVars.CoinColor.Default)
                                 inLineDown = false;
                             else if (board[(i-p),k] == currentCoinColor)
                                 lengthDown += 1;
@@ -163,7 +163,7 @@ class Board : System.Object {
     				{
     					if (k+p < 7 )
                         {
-                        if (board[i,k+p] != currentCoinColor && board[i,k+p]!= DefinedVars.CoinColor.Nothing)
+                        if (board[i,k+p] != currentCoinColor && board[i,k+p]!= DefinedVars.CoinColor.Default)
                             inLineDown = false;
                         else if (board[i,k+p] == currentCoinColor)
                             lengthLine ++ ;
@@ -196,7 +196,7 @@ class Board : System.Object {
                     {
                         if (k-p >= 0 )
                         {
-                        if (board[i,k-p] != currentCoinColor && board[i,k-p]!= DefinedVars.CoinColor.Nothing)
+                        if (board[i,k-p] != currentCoinColor && board[i,k-p]!= DefinedVars.CoinColor.Default)
                             inLineDown = false;
                         else if (board[i,k-p] == currentCoinColor)
                             lengthLine ++ ;
@@ -229,7 +229,7 @@ class Board : System.Object {
                     {
                         if(k-p >= 0 && i-p >= 0)
                         {
-                            if (board[(i-p),k-p]!= currentCoinColor && board[i-p,k-p]!= DefinedVars.CoinColor.Nothing)
+                            if (board[(i-p),k-p]!= currentCoinColor && board[i-p,k-p]!= DefinedVars.CoinColor.Default)
                                 inLineDown = false;
                             else if (board[(i-p),k-p] == currentCoinColor)
                                 lengthLine += 1;
@@ -265,7 +265,7 @@ class Board : System.Object {
                         // so this direction counts 1.
                         if(k+p < 7 && i+p < 6)
                         {
-                            if (board[(i+p),k+p]!= currentCoinColor && board[i+p,k+p]!= DefinedVars.CoinColor.Nothing)
+                            if (board[(i+p),k+p]!= currentCoinColor && board[i+p,k+p]!= DefinedVars.CoinColor.Default)
                                 inLineDown = false;
                             else if (board[(i+p),k+p] == currentCoinColor)
                                 lengthLine += 1;
@@ -300,7 +300,7 @@ class Board : System.Object {
                     {
                         if(k+p < 7 && i-p >= 0)
                         {
-                            if (board[(i-p),k+p] != currentCoinColor && board[i-p,k+p]!= DefinedVars.CoinColor.Nothing)
+                            if (board[(i-p),k+p] != currentCoinColor && board[i-p,k+p]!= DefinedVars.CoinColor.Default)
                                 inLineDown = false;
                             else if (board[(i-p),k+p] == currentCoinColor)
                                 lengthLine += 1;
@@ -333,7 +333,7 @@ class Board : System.Object {
                     {
                         if(k-p >= 0 && i+p < 6)
                         {
-                            if (board[(i+p),k-p]!= currentCoinColor && board[i+p,k-p]!= DefinedVars.CoinColor.Nothing)
+                            if (board[(i+p),k-p]!= currentCoinColor && board[i+p,k-p]!= DefinedVars.CoinColor.Default)
                                 inLineDown = false;
                             else if (board[(i+p),k-p] == currentCoinColor)
                                 lengthLine += 1;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class SC_DataBaseKit : MonoBehaviour {
 	public enum CurrencyAction{Addition , Subtraction};
 	
-	private string address = "http://gameserver.example//Smaple.ashx";
+	private string address = Constants.addressToDB;
 
 	public delegate void DataBaseKitSignedServerCallBack(bool _IsSuccess , string _Reply);
 	public static event DataBaseKitSignedServerCallBack OnSignToServer;

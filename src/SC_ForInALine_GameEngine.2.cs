@@ -30,9 +30,9 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
                 IsTimerActive = false;
                 sc_GuiManager.unityObjects["Txt_Timer"].GetComponent<SpriteText>().Text = "0";
                 int randomNum = UnityEngine.Random.Range(0, freeSpotIndex.Count);
-                // Keeps drawing until it finds a column whose counter in freeSpotIndex is 6 or
-                // less. The index found is then passed on as the column number.
-                while (freeSpotIndex[randomNum] > 6)
+                // Keeps drawing until it finds a column whose counter in freeSpotIndex is below
+                // 6 (not full). The index found is then passed on as the column number.
+                while (freeSpotIndex[randomNum] >= 6)
                 {
                     randomNum = UnityEngine.Random.Range(0, freeSpotIndex.Count);
                 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using Soomla.Store;
 
-using BestHTTP;
 
 using AssemblyCSharp;
 
@@ -309,7 +308,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
         Debug.Log("Btn_Buttons_Menu_Lobby_AddChipsLogic");
         Debug.Log("MoneyState:" + MoneyState + " CurrentStateMachine = " + stateMachine.Money);
 
-        if (MoneyState == SC_ForInALine_GameEngine.MoneyScreenState.InApp)
+        if (MoneyState == Constants.moneyState.VirtualCurrency)
         {
             sc_GuiManager.unityObjects["Tab_Buttons_Menu_InApp"].SetActive(true);
             sc_GuiManager.unityObjects["Tab_Gui_Menu_InApp"].SetActive(true);
@@ -437,7 +436,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
         sc_GuiManager.unityObjects["Tex_Loading"].SetActive(false);
         Debug.Log("Virtual currency : " + getConstant().getTotalVirtualMoney);
         int _CurrencyPackIndex = SC_InAppPurchaseKit.FindVirtualCurrencyPack(pvi.ItemId);
-        if (_CurrencyPackIndex > 0)
+        if (_CurrencyPackIndex >= 0)
         {
             UpdateUserCurrency(SC_InAppPurchaseKit.GetVirtualCurrencyPacks()[_CurrencyPackIndex].CurrencyAmount, SC_DataBaseKit.CurrencyAction.Addition);
         }

@@ -149,7 +149,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
     {
         Debug.Log("GoToLobbyIenumerator");
         yield return new WaitForSeconds(2f);
-        const int internetError = (int)messageCode.OpponentRejected;
+        const int internetError = (int)Constants.MessageCode.OpponentRejected;
         ErrorMessage = (Constants.MessageCode)internetError;
         StartCoroutine(ShowMsgBox((Constants.MessageCode)internetError));
         // EndGame runs after the message box coroutine has started, so the message is still queued
@@ -272,15 +272,15 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
 
     /// <summary>
     /// Treats the board as full when no column has room left. A column still has room when
-    /// freeSpotIndex[i] + 1 is below 6. The method scans all 7 columns and stops at the first open
-    /// one.
+    /// its top cell (row 0 of gameMatrix) is empty. The method scans all 7 columns and stops at
+    /// the first open one.
     /// </summary>
     public bool isTie()
     {
         bool tie = true;
         for (int i = 0; i < 7; i++)
         {
-            if ((freeSpotIndex[i] + 1 < 6))
+            if (gameMatrix[0, i] == DefinedVars.CoinColor.Default)
             {
                 tie = false;
                 break;
@@ -797,7 +797,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
             }
             else
             {
-                const int internetError = (int)messageCode.InternetError;
+                const int internetError = (int)Constants.MessageCode.InternetError;
                 ErrorMessage = (Constants.MessageCode)internetError;
                 StartCoroutine(ShowMsgBox((Constants.MessageCode)internetError));
                 GoToMainMenu();
@@ -829,7 +829,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
             }
             else
             {
-                const int lobbyInfoError = (int)messageCode.ConnectionError;
+                const int lobbyInfoError = (int)Constants.MessageCode.ConnectionError;
                 ErrorMessage = (Constants.MessageCode)lobbyInfoError;
                 StartCoroutine(ShowMsgBox((Constants.MessageCode)lobbyInfoError));
             }
@@ -837,7 +837,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
         else if (liveRoomInfoEvent.getResult() == 5)
         {
             CheckRelevant = false;
-            const int internetError = (int)messageCode.InternetError;
+            const int internetError = (int)Constants.MessageCode.InternetError;
             ErrorMessage = (Constants.MessageCode)internetError;
             StartCoroutine(ShowMsgBox((Constants.MessageCode)internetError));
             GoToMainMenu();
@@ -854,7 +854,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
     /// </summary>
     public void OnUserPaused(string locid, bool isLobby, string username)
     {
-        const int opponentDisconnect = (int)messageCode.OpponentDisconnect;
+        const int opponentDisconnect = (int)Constants.MessageCode.OpponentDisconnect;
         ErrorMessage = (Constants.MessageCode)opponentDisconnect;
         StartCoroutine(ShowMsgBox((Constants.MessageCode)opponentDisconnect));
         sc_GuiManager.unityObjects["Tex_Loading"].SetActive(true);
@@ -866,7 +866,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
 
     public void OnUserResumed(string locid, bool isLobby, string username)
     {
-        const int opponentDisconnect = (int)messageCode.OpponentConnect;
+        const int opponentDisconnect = (int)Constants.MessageCode.OpponentConnect;
         ErrorMessage = (Constants.MessageCode)opponentDisconnect;
         StartCoroutine(ShowMsgBox((Constants.MessageCode)opponentDisconnect));
         sc_GuiManager.unityObjects["Tex_Loading"].SetActive(false);
@@ -942,7 +942,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
                 }
                 else
                 {
-                    const int internetError = (int)messageCode.InternetError;
+                    const int internetError = (int)Constants.MessageCode.InternetError;
                     ErrorMessage = (Constants.MessageCode)internetError;
                     StartCoroutine(ShowMsgBox((Constants.MessageCode)internetError));
                     if (userType == Constants.UserType.Guest)
@@ -978,7 +978,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
             }
             else
             {
-                const int internetError = (int)messageCode.InternetError;
+                const int internetError = (int)Constants.MessageCode.InternetError;
                 ErrorMessage = (Constants.MessageCode)internetError;
                 StartCoroutine(ShowMsgBox((Constants.MessageCode)internetError));
                 GoToMainMenu();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using MiniJSON;
-using DefinedVars;
+using CoinColor = DefinedVars.CoinColor;
 
 public partial class SC_ForInALine_GameEngine : MonoBehaviour
 {
@@ -800,12 +800,6 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
 
 
 	//Application State Code
-
-	private enum stateMachine
-	{
-		Intro, Login, Lobby, Facebook, JoinGame, Waiting, OnGame, GameRequest, Money,
-		StateOne, StateTwo, End, EndGameMenu
-	}
 
 	public void OnGameStarted(string sender, string roomId, string nextTurn)
 	{

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Starlite;
 using UnityEngine;
 using MiniJSON;
-using AppWarp;
 
 public partial class SC_ForInALine_GameEngine : MonoBehaviour
 {

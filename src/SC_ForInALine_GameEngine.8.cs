@@ -444,7 +444,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
                     // row+1 must stay within the 6 rows, so only rows 0 to 4 check the cell below
                     // an empty one. If that cell is empty, flag is set.
                     if(row <= 4)
-                        if (Board[row + 1, y + x] == DefinedVars.CoinColor.DefaultNone)
+                        if (Board[row + 1, y + x] == DefinedVars.CoinColor.Default)
                             flag = true;
                 }
             }

@@ -4,9 +4,7 @@ using AssemblyCSharp;
 using com.shephertz.app42.gaming.multiplayer.client;
 using com.shephertz.app42.gaming.multiplayer.client.events;
 using com.shephertz.app42.gaming.multiplayer.client.listener;
-using com.shephertz.app42.gaming.multiplayer.client.transformer;
 using com.shephertz.app42.gaming.multiplayer.client.command;
-using com.shephertz.app42.gaming.multiplayer.client.message;
 
 public partial class SC_ForInALine_GameEngine : MonoBehaviour
 {
@@ -170,22 +168,10 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
 	
 	/////
 	
-	enum stateMachine {
-		Login,
-		CreateRoom,
-		FindRoom,
-		ChooseColor,
-		ChangeTurn,
-		Win,
-		checkForRematch,
-		checkForBets,
-	}
-	
-	
 	/// <summary>
-	/// Every session starts at Login regardless of any earlier state.
+	/// Every session starts at the main menu regardless of any earlier state.
 	/// </summary>
-	stateMachine CurrentStateMachine = stateMachine.Login;
+	stateMachine CurrentStateMachine = stateMachine.MainMenu;
 	
 	UIScrollList credits_SL;
 	GameObject creditsPref;

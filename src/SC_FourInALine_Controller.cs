@@ -62,7 +62,7 @@ public class SC_FourInALine_Controller : MonoBehaviour {
 		sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_Password"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_InputPassword);
 		sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_RePassword"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_InputRePassword);
 		sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_Email"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_InputEmail);
-	  sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_JoinGamyTech"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_JoinGamyTech);
+	  sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_JoinTelneLia"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_JoinGamyTech);
 		
 		sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_Amount"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_InputAmount);
 		sc_GuiManager.unityObjects["Btn_Buttons_RealMoney_Coupon"].GetComponent<UIButton>().AddInputDelegate(Btn_Buttons_RealMoney_InputCoupon);
@@ -242,7 +242,7 @@ public class SC_FourInALine_Controller : MonoBehaviour {
     {
         if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
         {
-            sc_ForInALine_GameEngine.Btn_Buttons_RealMoney_JoinGamyTech();
+            sc_ForInALine_GameEngine.Btn_Buttons_RealMoney_JoinTelneLia();
         }
     }
     public void Btn_Buttons_RealMoney_Back(ref POINTER_INFO ptr)
