@@ -53,6 +53,10 @@ class Program
 	/// </summary>
 	static string Head(string arg)
 	{
+		if (arg.IndexOf(' ') < 0)
+		{
+			throw new FormatException("expected a name and a number");
+		}
 		return arg.Substring(0, arg.LastIndexOf(' ')).Trim();
 	}
 

@@ -52,6 +52,11 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
     {
         static readonly Dictionary<string, User> users = new Dictionary<string, User>();
 
+        /// <summary>
+        /// Forgets every user, as a fresh service would (tests start from it).
+        /// </summary>
+        public static void Reset() { users.Clear(); }
+
         public void CreateUser(string userName, string password, string email, App42CallBack callBack)
         {
             if (users.ContainsKey(userName))
