@@ -543,18 +543,20 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
 
         int i = 0, j = 0;
 
-        // Starts at the lowest row within 3 of row, then walks up and to the right.
+        // Starts three steps down and to the left, then moves both indices together so the start
+        // stays on the same anti-diagonal as (row, col) once it is inside the board. For example,
+        // row 2 and col 4 give i=5, j=1.
         i = (row + 3);
+        j = (col - 3);
         while (i > 5)
         {
             i--;
+            j++;
         }
-        // Gives the column where this anti-diagonal meets row 5, clamped to at least 0. For
-        // example, row 2 and col 4 give j=1.
-        j = ((col) + row) - 5;
         while (j < 0)
         {
             j++;
+            i--;
         }
         Debug.Log("GetRightDiagonalScore : Row = " + row + " col = " + col + "  i = " + i + " j = " + j);
         // Each window must stay inside rows 0..5 and columns 0..6, which is why i-3 is at least 0

@@ -365,6 +365,12 @@ namespace com.shephertz.app42.gaming.multiplayer.client
 			byte code = Code(r != null && r.joined.Contains(name));
 			if (code == 0)
 			{
+				// A subscribed leaver hears of its own leaving too.
+				if (r.subs.Contains(name))
+				{
+					string user = name;
+					Tell<NotifyListener>(l => l.onUserLeftRoom(r, user));
+				}
 				Leave(r);
 			}
 			Tell<RoomRequestListener>(l => l.onLeaveRoomDone(new RoomEvent { result = code, data = r ?? new RoomData { id = id } }));
