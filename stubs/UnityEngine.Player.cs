@@ -98,18 +98,7 @@ namespace UnityEngine
 		/// </summary>
 		public static string Tap(string nameOrPath)
 		{
-			UIControl c;
-			string error = Target(nameOrPath, out c);
-			if (error == null)
-			{
-				Send(c, POINTER_INFO.INPUT_EVENT.PRESS);
-				Frame();
-				Send(c, POINTER_INFO.INPUT_EVENT.RELEASE);
-				Frame();
-				Send(c, POINTER_INFO.INPUT_EVENT.TAP);
-				Run(Settle * FrameTime);
-			}
-			return error;
+			return Touch(nameOrPath, 0f, false);
 		}
 
 		/// <summary>
@@ -117,13 +106,21 @@ namespace UnityEngine
 		/// </summary>
 		public static string Hold(string nameOrPath, float seconds)
 		{
+			return Touch(nameOrPath, seconds, true);
+		}
+
+		static string Touch(string nameOrPath, float seconds, bool move)
+		{
 			UIControl c;
 			string error = Target(nameOrPath, out c);
 			if (error == null)
 			{
 				Send(c, POINTER_INFO.INPUT_EVENT.PRESS);
-				Run(seconds);
-				Send(c, POINTER_INFO.INPUT_EVENT.DRAG);
+				if (move)
+				{
+					Run(seconds);
+					Send(c, POINTER_INFO.INPUT_EVENT.DRAG);
+				}
 				Frame();
 				Send(c, POINTER_INFO.INPUT_EVENT.RELEASE);
 				Frame();
