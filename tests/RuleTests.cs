@@ -96,7 +96,7 @@ public class RuleTests
 		Assert.Equal(3, choose(Put(e, ".......", ".......", ".......", ".......", "R......", "YYY....")));
 		Assert.Equal(6, choose(Put(e, ".......", ".......", ".......", "......R", "......R", "YYY...R")));
 		// A win on the anti-diagonal whose top cell is in row 1.
-		Assert.Equal(5, choose(Put(e, ".......", ".......", "....RR.", "...RYY.", "..RYRR.", "..YRYY.")));
+		Assert.Equal(5, choose(Put(e, ".......", ".......", "....RR.", "...RYY.", "..RYRR.", ".YYRYY.")));
 	}
 
 	[Fact]
