@@ -504,7 +504,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
         // "Amount" must exist before the later cash-in reads realMoney_UserDetails["Amount"].
         if (realMoney_UserDetails.ContainsKey("Amount"))
         {
-            realMoney_UserDetails["Amount_Text"] = "1354";
+            realMoney_UserDetails["Amount"] = "1354";
         }
         else
         {
