@@ -93,12 +93,12 @@ public class FacebookTests
 
 	static bool Registered(string id)
 	{
-		return MoneyTests.Post("Service", "CheckIfUserRegistered", "DeviceUniqueIdentifier", id) == "True";
+		return Game.Post("Service", "CheckIfUserRegistered", "DeviceUniqueIdentifier", id) == "True";
 	}
 
 	static string[] Mails(string id)
 	{
-		var rows = Game.Ask(new Dictionary<string, string> { { "Service", "PullMail" }, { "DeviceUniqueIdentifier", id }, { "GameId", "Connect4Friends" } });
+		var rows = Game.Ask("Service", "PullMail", "DeviceUniqueIdentifier", id, "GameId", "Connect4Friends");
 		return rows.EnumerateObject().Where(p => p.Name != "AmountOfRows").Select(p => p.Value.GetString()).ToArray();
 	}
 
@@ -106,7 +106,7 @@ public class FacebookTests
 	public void J3_FacebookLoginFillsProfileFriendsApp42UserServerAndLobby()
 	{
 		Game.Start();
-		MoneyTests.Post("Service", "DeleteUser", "Email", Email);
+		Game.Post("Service", "DeleteUser", "Email", Email);
 		var e = Login();
 		Assert.Equal("Lea Tal", Game.Text("Gui_Lobby_UserNameTxt"));
 		Assert.Equal("me.png", Texture("Gui_Lobby_Picture_Texture"));
@@ -131,11 +131,11 @@ public class FacebookTests
 		{
 			foreach (string m in Mails(id))
 			{
-				MoneyTests.Post("Service", "DeleteMail", "DeviceUniqueIdentifier", id, "GameId", "Connect4Friends", "Id", m.Split('"')[3]);
+				Game.Post("Service", "DeleteMail", "DeviceUniqueIdentifier", id, "GameId", "Connect4Friends", "Id", m.Split('"')[3]);
 			}
 		}
-		MoneyTests.Post("Service", "PushMail", "InviterId", "7003", "InvitedId", Me, "BetAmount", "3", "GameId", "Connect4Friends", "State", "VirtualCurrency");
-		MoneyTests.Post("Service", "PushMail", "InviterId", "7002", "InvitedId", Me, "BetAmount", "5", "GameId", "Connect4Friends", "State", "VirtualCurrency");
+		Game.Post("Service", "PushMail", "InviterId", "7003", "InvitedId", Me, "BetAmount", "3", "GameId", "Connect4Friends", "State", "VirtualCurrency");
+		Game.Post("Service", "PushMail", "InviterId", "7002", "InvitedId", Me, "BetAmount", "5", "GameId", "Connect4Friends", "State", "VirtualCurrency");
 		Friend ben = null;
 		var e = Login(() => ben = new Friend("7002"));
 		Game.Until(() => ben.Until(() => e.FBRequestsToPlay.Count == 2));
@@ -224,7 +224,7 @@ public class FacebookTests
 	public void J16_FriendRowsLoadTheirOwnPictures()
 	{
 		Game.Start();
-		MoneyTests.Post("Service", "PushMail", "InviterId", "7003", "InvitedId", Me, "BetAmount", "3", "GameId", "Connect4Friends", "State", "VirtualCurrency");
+		Game.Post("Service", "PushMail", "InviterId", "7003", "InvitedId", Me, "BetAmount", "3", "GameId", "Connect4Friends", "State", "VirtualCurrency");
 		var e = Login();
 		Game.Until(() => e.FBRequestsToPlay.Count > 0);
 		Game.Tap("Btn_Buttons_Menu_Lobby_MessageCenter");

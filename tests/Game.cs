@@ -99,18 +99,31 @@ public static class Game
 	}
 
 	/// <summary>
-	/// Asks the game server what it keeps, with the form the database kit posts.
+	/// Posts to the game server the form the database kit posts (pairs of key and value) and gives
+	/// the answer's text.
 	/// </summary>
-	public static JsonElement Ask(Dictionary<string, string> json)
+	public static string Post(params string[] pairs)
 	{
+		var json = new Dictionary<string, string>();
+		for (int i = 0; i < pairs.Length; i += 2)
+		{
+			json[pairs[i]] = pairs[i + 1];
+		}
 		var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "JSON", JsonSerializer.Serialize(json) } });
-		string reply = http.PostAsync(Constants.addressToDB, form).Result.Content.ReadAsStringAsync().Result;
-		return JsonDocument.Parse(reply).RootElement;
+		return http.PostAsync(Constants.addressToDB, form).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	/// <summary>
+	/// Asks the game server what it keeps, for the answers that are JSON.
+	/// </summary>
+	public static JsonElement Ask(params string[] pairs)
+	{
+		return JsonDocument.Parse(Post(pairs)).RootElement;
 	}
 
 	public static int VirtualBalance(string id)
 	{
-		return int.Parse(Ask(new Dictionary<string, string> { { "Service", "ReturnCurrencyAmount" }, { "DeviceUniqueIdentifier", id } })
+		return int.Parse(Ask("Service", "ReturnCurrencyAmount", "DeviceUniqueIdentifier", id)
 			.GetProperty("CurrentVirtualCurrency").GetString());
 	}
 }

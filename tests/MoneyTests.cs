@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Text.Json;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -8,22 +6,6 @@ using Xunit;
 public class MoneyTests
 {
 	const string Tester = "tester@mail.example";
-
-	/// <summary>
-	/// Posts to the game server as Game.Ask does, for the answers that are not JSON ("True"/"False").
-	/// </summary>
-	public static string Post(params string[] pairs)
-	{
-		var d = new Dictionary<string, string>();
-		for (int i = 0; i < pairs.Length; i += 2)
-		{
-			d[pairs[i]] = pairs[i + 1];
-		}
-		var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "JSON", JsonSerializer.Serialize(d) } });
-		return http.PostAsync(Constants.addressToDB, form).Result.Content.ReadAsStringAsync().Result;
-	}
-
-	static readonly HttpClient http = new HttpClient();
 
 	static void ErrorBox(Constants.MessageCode code)
 	{
@@ -60,7 +42,7 @@ public class MoneyTests
 	public void J12_RealMoneyRegisterLoginNewCardAndUnpaidCashIn()
 	{
 		Game.GuestToLobby();
-		Post("Service", "DeleteUser", "Email", Tester);
+		Game.Post("Service", "DeleteUser", "Email", Tester);
 		Assert.Null(Player.Key("R"));
 		Game.Tap("Btn_Buttons_RealMoney_Register");
 		Game.Tap("Btn_Buttons_RealMoney_JoinTelneLia");
@@ -82,8 +64,8 @@ public class MoneyTests
 	public void RealMoneyErrorBoxesOnWrongPasswordAndTakenEmail()
 	{
 		Game.GuestToLobby();
-		Post("Service", "DeleteUser", "Email", Tester);
-		Post("Service", "RegisterRealCurrencyUser", "Email", Tester, "Password", "other", "CurrencyAmount", "0");
+		Game.Post("Service", "DeleteUser", "Email", Tester);
+		Game.Post("Service", "RegisterRealCurrencyUser", "Email", Tester, "Password", "other", "CurrencyAmount", "0");
 		Assert.Null(Player.Key("R"));
 		Game.Tap("Btn_Buttons_RealMoney_Login");
 		ErrorBox(Constants.MessageCode.User_Not_Found);

@@ -164,7 +164,7 @@ public class OnlineTests
 			// The server answers unpaid: nothing is credited.
 			kit.confirmPayment(new Dictionary<string, string> { { "Email", mail }, { "Amount", "10" } });
 			Player.Run(0.1f);
-			Assert.Equal("0", Game.Ask(new Dictionary<string, string> { { "Service", "ReturnCurrencyAmount" }, { "DeviceUniqueIdentifier", mail } })
+			Assert.Equal("0", Game.Ask("Service", "ReturnCurrencyAmount", "DeviceUniqueIdentifier", mail)
 				.GetProperty("CurrentRealCurrency").GetString());
 			e.DeleteUser();
 			Player.Run(0.1f);
