@@ -77,9 +77,9 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
                 if (CurrentStateMachine == stateMachine.OnGame)
                 {
                     // A chat line is sent as a JSON object with the keys "Sender" and "Message".
-                    // The sender falls back to "Guest" when there is no first name.
+                    // The sender falls back to "Guest" when the first name is missing or empty.
                     Dictionary<string, object> data = new Dictionary<string, object>();
-                    if (userInfo != null && userInfo.firstName !=null)
+                    if (userInfo != null && !String.IsNullOrEmpty(userInfo.firstName))
                     {
                         data.Add("Sender", userInfo.firstName.ToString());
                     }
@@ -537,11 +537,12 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
 
         if (Success)
         {
-            // A successful check resets the details to email and password only, dropping any
-            // amount or card fields.
+            // A successful check resets the details to email, password and an empty amount,
+            // dropping any card fields.
             realMoney_UserDetails.Clear();
             realMoney_UserDetails.Add("Email", email);
             realMoney_UserDetails.Add("Password", password);
+            realMoney_UserDetails.Add("Amount", String.Empty);
             
 
             sc_GuiManager.unityObjects["Tex_Loading"].SetActive(true);
@@ -701,11 +702,6 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
         ErrorMessage = Constants.MessageCode.Default;
       
         
-        realMoney_UserDetails["Amount"] = "1354";
-        realMoney_UserDetails["CC_CVC"] = "323";
-        realMoney_UserDetails["CC_Number"] = "370000000000002";
-        realMoney_UserDetails["CC_Exp"] = "12/17";
-        realMoney_UserDetails["CC_FullName"] = "Jane Doe";
       
       
 
@@ -785,31 +781,19 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
 
     public void testProccess()
     {
-        if (realMoney_UserDetails.ContainsKey("Password"))
+        if (!realMoney_UserDetails.ContainsKey("Password"))
         {
-            realMoney_UserDetails["Password"] = "123";
-        }
-        else
-        {
-            realMoney_UserDetails.Add("Password", "123");
+            realMoney_UserDetails.Add("Password", String.Empty);
         }
 
-        if (realMoney_UserDetails.ContainsKey("RePassword"))
+        if (!realMoney_UserDetails.ContainsKey("RePassword"))
         {
-            realMoney_UserDetails["RePassword"] = "123";
-        }
-        else
-        {
-            realMoney_UserDetails.Add("RePassword", "123");
+            realMoney_UserDetails.Add("RePassword", String.Empty);
         }
 
-        if(realMoney_UserDetails.ContainsKey("Email"))
+        if(!realMoney_UserDetails.ContainsKey("Email"))
         {
-            realMoney_UserDetails["Email"] = "tester@mail.example";
-        }
-        else
-        {
-            realMoney_UserDetails.Add("Email", "tester@mail.example");
+            realMoney_UserDetails.Add("Email", String.Empty);
         }
 
         

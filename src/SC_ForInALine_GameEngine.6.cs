@@ -785,6 +785,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
             if (scrolList.Count > 0)
             {
                 scrolList.ClearList(true);
+                NumberOfCC = 0;
             }
             // The prefab is active only while items are cloned from it, so the clones are created
             // active. It is hidden again afterwards.
@@ -795,13 +796,12 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
             foreach (string ccNumber in _CreditCardDictionary.Keys)
             {
                 Debug.Log(ccNumber + " " + _CreditCardDictionary[ccNumber]);
-                // Card keys already present in realMoney_UserDetails are skipped. Each card that
-                // is added raises NumberOfCC, which names items CC1, CC2 and so on.
-                if (!realMoney_UserDetails.ContainsKey(ccNumber))
+                // The list was cleared, so every card is listed again. Each card that is added
+                // raises NumberOfCC, which names items CC1, CC2 and so on.
                 {
                     obj = scrolList.CreateItem(NewCCPrefab);
                     NumberOfCC++;
-                    realMoney_UserDetails.Add(ccNumber, _CreditCardDictionary[ccNumber].ToString());
+                    realMoney_UserDetails[ccNumber] = _CreditCardDictionary[ccNumber].ToString();
                     obj.gameObject.name = "CC" + NumberOfCC;
 
                     // set num to display on list as ****(last 4 digits)

@@ -102,9 +102,9 @@ public static class GameServer
 				a.Real = Apply(a.Real, arg("Action"), Num(arg("RealCurrency")));
 				return Reply("CurrentRealCurrency", a.Real.ToString());
 			case "ReturnCurrencyAmount":
-				return Balances(Get(id));
+				return Balances(accounts.TryGetValue(id, out a) ? a : new Account());
 			case "CheckIfHaveCurrrency":
-				return Bool(Get(id).Virtual >= Num(arg("VirtualCurrency")));
+				return Bool(accounts.TryGetValue(id, out a) && a.Virtual >= Num(arg("VirtualCurrency")));
 			case "CheckIfUserRegistered":
 				return Bool(accounts.ContainsKey(id));
 			case "CheckIfExist":

@@ -1,6 +1,6 @@
 // Stand-in for the rest of the UnityEngine API the scripts call: simulated Time, Mathf, Random,
 // Vector3, Color, Screen (a 640x1136 phone), Application, iPhoneSettings, SystemInfo, PlayerPrefs
-// (kept for the process), Input keys, TouchScreenKeyboard, Resources, Debug (standard error) and
+// (kept in the PLAYER_PREFS file), Input keys, TouchScreenKeyboard, Resources, Debug (standard error) and
 // WWW/WWWForm (real HTTP GET/POST and file:// URLs).
 using System;
 using System.Collections.Generic;
@@ -152,19 +152,57 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// Settings kept between starts: read from the file PLAYER_PREFS names (by default
+	/// FourInALine/PlayerPrefs.json in the user's local application-data folder) at first use, and
+	/// written back on each set.
+	/// </summary>
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, string> values = new Dictionary<string, string>();
+		static Dictionary<string, string> values;
+
+		static string FilePath
+		{
+			get
+			{
+				return Environment.GetEnvironmentVariable("PLAYER_PREFS") ?? Path.Combine(
+					Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FourInALine", "PlayerPrefs.json");
+			}
+		}
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values == null)
+				{
+					values = File.Exists(FilePath)
+						? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+						: new Dictionary<string, string>();
+				}
+				return values;
+			}
+		}
 
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v;
-			return values.TryGetValue(key, out v) ? v : defaultValue;
+			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
 		public static void SetString(string key, string value)
 		{
-			values[key] = value;
+			Values[key] = value;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
+			File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(values));
+		}
+
+		/// <summary>
+		/// As at a new start: the file is read again at the next use.
+		/// </summary>
+		public static void Reset()
+		{
+			values = null;
 		}
 	}
 

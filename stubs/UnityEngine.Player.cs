@@ -226,7 +226,8 @@ namespace UnityEngine
 				sb.Append(label + ": " + text.Text.Replace("\n", " / ") + "\n");
 			}
 			PackedSprite sprite = g.Get(typeof(PackedSprite), false) as PackedSprite;
-			if (sprite != null && sprite.anim != null)
+			Renderer shown = g.Get(typeof(Renderer), false) as Renderer;
+			if (sprite != null && sprite.anim != null && (shown == null || shown.enabled))
 			{
 				sb.Append(label + " <" + sprite.anim + ">\n");
 			}

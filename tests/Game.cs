@@ -14,6 +14,7 @@ using Xunit;
 public static class Game
 {
 	static readonly HttpClient http = new HttpClient();
+	static readonly string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FourInALine.Tests." + Environment.ProcessId + ".json");
 
 	/// <summary>
 	/// A fresh start: the server stand-in on loopback, an empty multiplayer table, no Facebook
@@ -23,6 +24,9 @@ public static class Game
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start());
 		WarpClient.Reset();
+		// The stored settings live in this run's own file and are read from it again.
+		Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
+		PlayerPrefs.Reset();
 		com.shephertz.app42.paas.sdk.csharp.user.UserService.Reset();
 		// A fresh process: the sound manager's one-instance flag starts cleared.
 		Set(typeof(SC_AudioManager), "isInstantiate", false);

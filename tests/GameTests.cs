@@ -144,7 +144,12 @@ public class GameTests
 		ToComputerGame(0f);
 		Game.Tap("Btn_Button_Game_Chat");
 		Assert.Null(Player.Type("hello there"));
-		Assert.Contains("hello there", Game.Text("Txt_Gui_ChatText"));
+		Assert.Contains("Guest hello there", Game.Text("Txt_Gui_ChatText"));
+		// A signed-in user's line carries the first name instead.
+		SC_ForInALine_GameEngine.userInfo.firstName = "Dana";
+		Game.Tap("Btn_Button_Game_Chat");
+		Assert.Null(Player.Type("hi"));
+		Assert.Contains("Dana hi", Game.Text("Txt_Gui_ChatText"));
 		Game.Tap("Btn_Button_Game_ChatIcon");
 		Assert.False(Game.Shown("Txt_Gui_ChatText") || Game.Shown("Btn_Button_Game_Chat"));
 		Game.Tap("Btn_Button_Game_ChatIcon");

@@ -5,7 +5,7 @@ using Xunit;
 
 public class MoneyTests
 {
-	const string Tester = "tester@mail.example";
+	const string Ann = "ann@mail.example";
 
 	static void ErrorBox(Constants.MessageCode code)
 	{
@@ -38,40 +38,97 @@ public class MoneyTests
 		Game.Until(() => Game.VirtualBalance(id) == before + amount);
 	}
 
+	static void Fill(string field, string text)
+	{
+		Game.Tap(field);
+		Assert.Null(Player.Type(text));
+	}
+
+	static void Register(string email, string password, string rePassword)
+	{
+		Assert.Null(Player.Key("R"));
+		Fill("Btn_Buttons_RealMoney_Email", email);
+		Fill("Btn_Buttons_RealMoney_Password", password);
+		Game.Tap("Btn_Buttons_RealMoney_Register");
+		Fill("Btn_Buttons_RealMoney_RePassword", rePassword);
+	}
+
+	static void NewCard(string number, string exp)
+	{
+		Fill("Btn_Buttons_RealMoney_NewCC_CCNumber", number);
+		Fill("Btn_Buttons_RealMoney_NewCC_CCExp", exp);
+		Fill("Btn_Buttons_RealMoney_NewCC_CC_CVC", "123");
+		Fill("Btn_Buttons_RealMoney_NewCC_FullName", "Ann Lee");
+		Game.Tap("Btn_Buttons_RealMoney_SubmitCC");
+	}
+
 	[Fact]
 	public void J12_RealMoneyRegisterLoginNewCardAndUnpaidCashIn()
 	{
 		Game.GuestToLobby();
-		Game.Post("Service", "DeleteUser", "Email", Tester);
-		Assert.Null(Player.Key("R"));
-		Game.Tap("Btn_Buttons_RealMoney_Register");
+		Game.Post("Service", "DeleteUser", "Email", Ann);
+		Register(Ann, "s3cret", "s3cret");
 		Game.Tap("Btn_Buttons_RealMoney_JoinTelneLia");
 		Game.Until(() => Game.Shown("Tab_Buttons_Menu_Lobby"));
 		Assert.Equal("0$", Game.Text("Txt_Gui_Lobby_MoneyBox"));
+		Assert.Equal("True", Game.Ask("Service", "LoginEmail", "Email", Ann, "Password", "s3cret").GetProperty("LoginEmail").GetString());
 		Assert.Null(Player.Key("R"));
 		Game.Tap("Btn_Buttons_RealMoney_Login");
 		Game.Until(() => Game.Shown("Tab_Buttons_Menu_Lobby") && !Game.Shown("Tab_Buttons_LogInToDB"));
 		Game.Tap("Btn_Buttons_Menu_Lobby_AddChips");
 		Game.Tap("Btn_Buttons_RealMoney_AddCC_First");
-		Game.Tap("Btn_Buttons_RealMoney_SubmitCC");
+		Assert.Equal(Ann, Game.Text("CC_Email"));
+		NewCard("4111111111111111", "12/29");
 		Game.Until(() => Game.Shown("Tab_Buttons_RealMoney_CCPayment"));
-		Game.Tap("CC1/CC_1");
+		Assert.Equal("¨¨¨¨1111", Game.Text("CC1/CC_Number"));
+		Game.Tap("Btn_Buttons_RealMoney_AddCC");
+		NewCard("5500000000000004", "01/30");
+		Game.Until(() => Game.Shown("Tab_Buttons_RealMoney_CCPayment") && Game.Shown("CC2"));
+		Assert.Equal("¨¨¨¨1111", Game.Text("CC1/CC_Number"));
+		Assert.Equal("¨¨¨¨0004", Game.Text("CC2/CC_Number"));
+		Game.Tap("CC2/CC_2");
+		Fill("Btn_Buttons_RealMoney_Amount", "25");
 		Game.Tap("Btn_Buttons_RealMoney_CashIn");
 		ErrorBox(Constants.MessageCode.DepositeFailure);
 	}
 
 	[Fact]
-	public void RealMoneyErrorBoxesOnWrongPasswordAndTakenEmail()
+	public void RealMoneyErrorBoxesForTypedDetailsCardAndAmount()
 	{
 		Game.GuestToLobby();
-		Game.Post("Service", "DeleteUser", "Email", Tester);
-		Game.Post("Service", "RegisterRealCurrencyUser", "Email", Tester, "Password", "other", "CurrencyAmount", "0");
+		Game.Post("Service", "DeleteUser", "Email", Ann);
+		Game.Post("Service", "RegisterRealCurrencyUser", "Email", Ann, "Password", "s3cret", "CurrencyAmount", "0");
 		Assert.Null(Player.Key("R"));
 		Game.Tap("Btn_Buttons_RealMoney_Login");
-		ErrorBox(Constants.MessageCode.User_Not_Found);
-		Game.Tap("Btn_Buttons_RealMoney_Register");
+		ErrorBox(Constants.MessageCode.Email_Missing);
+		Register(Ann, "s3cret", "s3cretX");
+		Game.Tap("Btn_Buttons_RealMoney_JoinTelneLia");
+		ErrorBox(Constants.MessageCode.Password_Missmatch);
+		Fill("Btn_Buttons_RealMoney_RePassword", "s3cret");
 		Game.Tap("Btn_Buttons_RealMoney_JoinTelneLia");
 		ErrorBox(Constants.MessageCode.User_Not_Found);
-		Assert.True(Game.Shown("Tab_Buttons_LogInToDB"));
+		Assert.Null(Player.Key("R"));
+		Fill("Btn_Buttons_RealMoney_Password", "wrong");
+		Game.Tap("Btn_Buttons_RealMoney_Login");
+		ErrorBox(Constants.MessageCode.User_Not_Found);
+		Fill("Btn_Buttons_RealMoney_Password", "s3cret");
+		Game.Tap("Btn_Buttons_RealMoney_Login");
+		Game.Until(() => Game.Shown("Tab_Buttons_Menu_Lobby") && !Game.Shown("Tab_Buttons_LogInToDB"));
+		Game.Tap("Btn_Buttons_Menu_Lobby_AddChips");
+		Game.Tap("Btn_Buttons_RealMoney_AddCC_First");
+		NewCard("4111", "12/29");
+		ErrorBox(Constants.MessageCode.NewCreditCardFailure);
+		Fill("Btn_Buttons_RealMoney_NewCC_CCNumber", "4111111111111111");
+		Game.Tap("Btn_Buttons_RealMoney_SubmitCC");
+		Game.Until(() => Game.Shown("Tab_Buttons_RealMoney_CCPayment"));
+		Game.Tap("Btn_Buttons_RealMoney_CashIn");
+		ErrorBox(Constants.MessageCode.AmountIncorrect);
+		Fill("Btn_Buttons_RealMoney_Amount", "25");
+		Game.Tap("Btn_Buttons_RealMoney_CashIn");
+		ErrorBox(Constants.MessageCode.SelectCreditCardProccess);
+		Game.Tap("CC1/CC_1");
+		Fill("Btn_Buttons_RealMoney_Amount", "0");
+		Game.Tap("Btn_Buttons_RealMoney_CashIn");
+		ErrorBox(Constants.MessageCode.AmountIncorrect);
 	}
 }
