@@ -16,6 +16,11 @@ public static class Game
 	static readonly HttpClient http = new HttpClient();
 	static readonly string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FourInALine.Tests." + Environment.ProcessId + ".json");
 
+	static Game()
+	{
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => System.IO.File.Delete(prefs);
+	}
+
 	/// <summary>
 	/// A fresh start: the server stand-in on loopback, an empty multiplayer table, no Facebook
 	/// session, the scene loaded and run until the main menu shows.
