@@ -798,19 +798,17 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
                 Debug.Log(ccNumber + " " + _CreditCardDictionary[ccNumber]);
                 // The list was cleared, so every card is listed again. Each card that is added
                 // raises NumberOfCC, which names items CC1, CC2 and so on.
-                {
-                    obj = scrolList.CreateItem(NewCCPrefab);
-                    NumberOfCC++;
-                    realMoney_UserDetails[ccNumber] = _CreditCardDictionary[ccNumber].ToString();
-                    obj.gameObject.name = "CC" + NumberOfCC;
+                obj = scrolList.CreateItem(NewCCPrefab);
+                NumberOfCC++;
+                realMoney_UserDetails[ccNumber] = _CreditCardDictionary[ccNumber].ToString();
+                obj.gameObject.name = "CC" + NumberOfCC;
 
-                    // set num to display on list as ****(last 4 digits)
-                    obj.gameObject.transform.FindChild("CC_Number").GetComponent<SpriteText>().Text = "¨¨¨¨" + realMoney_UserDetails[ccNumber];
-                    // set name of game  object
-                    obj.gameObject.transform.FindChild("CC_RadioBth").gameObject.name = ccNumber;
-                    // add input delegate to object
-                    obj.gameObject.transform.FindChild(ccNumber).gameObject.GetComponent<UIRadioBtn>().AddInputDelegate(Btn_Buttons_RealMoney_ChooseCC);
-                }
+                // set num to display on list as ****(last 4 digits)
+                obj.gameObject.transform.FindChild("CC_Number").GetComponent<SpriteText>().Text = "¨¨¨¨" + realMoney_UserDetails[ccNumber];
+                // set name of game  object
+                obj.gameObject.transform.FindChild("CC_RadioBth").gameObject.name = ccNumber;
+                // add input delegate to object
+                obj.gameObject.transform.FindChild(ccNumber).gameObject.GetComponent<UIRadioBtn>().AddInputDelegate(Btn_Buttons_RealMoney_ChooseCC);
             }
             NewCCPrefab.SetActive(false);
             if (ShouldMovetoCachInWin)
