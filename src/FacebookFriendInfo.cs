@@ -25,7 +25,7 @@ public class FacebookFriendInfo
     
     public bool Equals(FacebookFriendInfo fi)
     {
-        if (this.FacebookID.CompareTo(fi.FacebookID) > 0)
+        if (this.FacebookID.CompareTo(fi.FacebookID) == 0)
             return true;
         
         return false;
@@ -33,7 +33,7 @@ public class FacebookFriendInfo
     
     public bool Equals(string facebookId)
     {
-        if (this.FacebookID.CompareTo(facebookId) > 0)
+        if (this.FacebookID.CompareTo(facebookId) == 0)
             return true;
         
         return false;

@@ -116,18 +116,18 @@ public class FacebookKit
 	private static void InviteFriendsCallBack (FBResult _Res)
 	{
 		// A null result, or a reply with neither a "cancelled" nor a "request" key, raises no
-		// event.
+		// event. A reply that is not a JSON object counts as cancelled.
 		if (_Res != null) 
 		{
 			Dictionary<string,object> returnData = Json.Deserialize(_Res.Text) as Dictionary<string,object>;
 			object obj = 0;
 			
-			if (returnData.TryGetValue ("cancelled", out obj)) 
+			if (returnData == null || returnData.TryGetValue ("cancelled", out obj)) 
 			{
 				Debug.Log ("Request cancelled");
 
-				// The first argument is true on cancel, and the string then carries the error. On
-				// success it is false and the string is the raw reply.
+				// The first argument is true on cancel or failure, and the string then carries the
+				// error. On success it is false and the string is the raw reply.
 				if (OnFriendsInviteCallBack != null)
 					OnFriendsInviteCallBack (true, _Res.Error);
 
@@ -206,8 +206,9 @@ public class FacebookKit
 
         object returnData = 0;
 
-        // If the reply has no "picture" key, the stored URL and the event are left unchanged.
-        if (freindsDictionary.TryGetValue("picture", out returnData))
+        // If the reply is not a JSON object or has no "picture" key, the stored URL and the event
+        // are left unchanged.
+        if (freindsDictionary != null && freindsDictionary.TryGetValue("picture", out returnData))
         {
             // Expects the nesting picture, data, url. The casts throw if a level is missing or has
             // another type.

@@ -113,6 +113,8 @@ public class SC_AudioManager : MonoBehaviour
   
     public void PlayBackgroundSound(string _SoundtoPlay)
     {
+        // Ends the chain of the track played before, so only the new one repeats.
+        StopAllCoroutines();
         StartCoroutine(PlayPlayBackgroundSoundEnumerator(_SoundtoPlay));    
     }
 

@@ -221,7 +221,7 @@ public class SC_DataBaseKit : MonoBehaviour {
 		
 		 
 	    Dictionary<string , object> _dict2 =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
-        if(UpdateVirtualCurrency != null)
+        if(UpdateVirtualCurrency != null && _dict2 != null)
 		{
             Debug.Log("CurrentVirtualCurrency" +  (string)_dict2["CurrentVirtualCurrency"]);
 			UpdateVirtualCurrency((string)_dict2["CurrentVirtualCurrency"]);
@@ -275,7 +275,7 @@ public class SC_DataBaseKit : MonoBehaviour {
 		Debug.Log(w.text);
 
 		Dictionary<string , object> _dict2 =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
-        if(UpdateRealCurrency != null)
+        if(UpdateRealCurrency != null && _dict2 != null)
 		{
 			UpdateRealCurrency((string)_dict2["CurrentRealCurrency"]);
 		}
@@ -313,13 +313,14 @@ public class SC_DataBaseKit : MonoBehaviour {
 		Debug.Log(w.text);
 		
 		Dictionary<string , object> _dict2 =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
-        if(OnEmailLoginResponse != null)
+        if(OnEmailLoginResponse != null && _dict2 != null)
 		{
 			OnEmailLoginResponse((string)_dict2["LoginEmail"] , (string)_dict2["RealCurrency"] , (string)_dict2["Error"]);
 		}
 		
 		
-		Debug.Log("LoginEmailIEnumerator :" + (string)_dict2["LoginEmail"] + " " + (string)_dict2["Error"]);
+		if(_dict2 != null)
+			Debug.Log("LoginEmailIEnumerator :" + (string)_dict2["LoginEmail"] + " " + (string)_dict2["Error"]);
 	}
 	
 	
@@ -383,12 +384,13 @@ public class SC_DataBaseKit : MonoBehaviour {
 		Debug.Log(w.text);
 		
 		Dictionary<string , object> _dict2 =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
-        if(CurrentBalance != null)
+        if(CurrentBalance != null && _dict2 != null)
 		{
             CurrentBalance((string)_dict2["CurrentVirtualCurrency"] , (string)_dict2["CurrentRealCurrency"]);
 		}
 		
-		Debug.Log("ReturnCurrencyAmount :" + (string)_dict2["CurrentVirtualCurrency"] + " " + (string)_dict2["CurrentRealCurrency"]);
+		if(_dict2 != null)
+			Debug.Log("ReturnCurrencyAmount :" + (string)_dict2["CurrentVirtualCurrency"] + " " + (string)_dict2["CurrentRealCurrency"]);
 	}
 	
 	
@@ -556,7 +558,7 @@ public class SC_DataBaseKit : MonoBehaviour {
         if(OnDeposeMoney != null)
 		{
             
-			if(_dic2["DepositMoney"].ToString() == "True")
+			if(_dic2 != null && _dic2["DepositMoney"].ToString() == "True")
 			{
                 Debug.Log("DepositMoney True");
 				OnDeposeMoney(true);
@@ -601,16 +603,17 @@ public class SC_DataBaseKit : MonoBehaviour {
 		Debug.Log(w.text);
 		
 		Dictionary<string , object> _dict2 =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
-		Debug.Log(_dict2["RegisterRealCurrencyUser"].ToString() + " " + _dict2["Error"].ToString());
+		if(_dict2 != null)
+			Debug.Log(_dict2["RegisterRealCurrencyUser"].ToString() + " " + _dict2["Error"].ToString());
         if(OnRegisterRealCurrencyUser != null)
 		{
-			if(_dict2["RegisterRealCurrencyUser"].ToString() == "True")
+			if(_dict2 != null && _dict2["RegisterRealCurrencyUser"].ToString() == "True")
 			{
 				OnRegisterRealCurrencyUser(true , _dict2["Error"].ToString());
 			}
 			else
 			{
-				OnRegisterRealCurrencyUser(false , _dict2["Error"].ToString());
+				OnRegisterRealCurrencyUser(false , _dict2 == null ? w.error : _dict2["Error"].ToString());
 			}
 		}
 	}
@@ -718,7 +721,7 @@ public class SC_DataBaseKit : MonoBehaviour {
 		
 		Dictionary<string , object> _retDict =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
 		
-		int _amount = int.Parse(_retDict["AmountOfRows"].ToString());
+		int _amount = _retDict == null ? 0 : int.Parse(_retDict["AmountOfRows"].ToString());
 		
 		List<PulledMail> _pulledMail = new List<PulledMail>();
 		
@@ -796,7 +799,7 @@ public class SC_DataBaseKit : MonoBehaviour {
         if(OnCreditCardInsert != null)
 		{
 			
-			if(_dic2["InsertCreditCard"].ToString() == "True")
+			if(_dic2 != null && _dic2["InsertCreditCard"].ToString() == "True")
 			{
 				Debug.Log("InsertCreditCard True");
 				OnCreditCardInsert(true);
@@ -839,7 +842,7 @@ public class SC_DataBaseKit : MonoBehaviour {
 		Dictionary<string , object> _dict2 =  MiniJSON.Json.Deserialize(w.text) as Dictionary<string, object>;
         if(OnGetCreditCards != null)
 		{
-			if(_dict2["GetCreditCards"].ToString() == "True")
+			if(_dict2 != null && _dict2["GetCreditCards"].ToString() == "True")
 			{
                 
 				string _s = _dict2["CreditCardsDictionary"].ToString();

@@ -157,7 +157,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour{
                 startBot = false;
                 lookForRoomAgain = false;
                 // The bot gets a random name from Names with " ..." appended.
-                getConstant().Opponent = getConstant().Names[UnityEngine.Random.Range(0, getConstant().Names.Length-1)] + " ...";
+                getConstant().Opponent = getConstant().Names[UnityEngine.Random.Range(0, getConstant().Names.Length)] + " ...";
                 getConstant().PlayingWithBot = true;
                 // The player leaves and deletes the online room before the local game starts, so
                 // no one else can join the abandoned room.

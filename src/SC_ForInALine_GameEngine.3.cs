@@ -216,7 +216,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
         BackPressed = false;
         userType = Constants.UserType.Guest;
         getConstant().UserName = "Guest" + Time.time;
-        getConstant().UserPWD = "Guest";
+        getConstant().UserPWD = Guid.NewGuid().ToString();
         getConstant().UserEmail = "Guest" + getConstant().UserName + "@app42.com";
         sc_App42Kit.InitUser(getConstant().UserName, getConstant().UserPWD, getConstant().UserEmail);
     }

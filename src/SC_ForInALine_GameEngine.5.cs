@@ -778,7 +778,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
 		if (result == 0)
 		{
 			Attempts_Counter = 0;
-			string nextTurn = history[history.Length - 1].getNextTurn();
+			string nextTurn = history.Length > 0 ? history[history.Length - 1].getNextTurn() : string.Empty;
 
 			if (nextTurn.Equals(getConstant().UserName))
 			{ ChangeTurn(false, true, true, false); }

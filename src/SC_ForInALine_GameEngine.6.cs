@@ -238,6 +238,8 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour
             sc_GuiManager.unityObjects["Tab_Buttons_LogInToDB"].SetActive(false);
             sc_GuiManager.unityObjects["Tab_Buttons_RealMoney_CCPayment"].SetActive(false);
             sc_GuiManager.unityObjects["Tab_Gui_CCPaymentWin"].SetActive(false);
+            sc_GuiManager.unityObjects["Tab_Buttons_Menu_InApp"].SetActive(false);
+            sc_GuiManager.unityObjects["Tab_Gui_Menu_InApp"].SetActive(false);
         }
         else if (CurrentStateMachine != stateMachine.Lobby && sc_GuiManager.unityObjects["Tab_Buttons_Menu_Lobby"].activeSelf && !onCredit)
         {

@@ -23,7 +23,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
             sc_App42Kit.DeleteUser(getConstant().UserName);
             Debug.Log("Couldnt get user");
 
-            getConstant().UserPWD = "FacebookUser14";
+            getConstant().UserPWD = Guid.NewGuid().ToString();
             getConstant().UserEmail = userInfo.facebookId + "@app42.com";
             sc_App42Kit.InitUser(getConstant().UserName, getConstant().UserPWD, getConstant().UserEmail);
 
@@ -87,7 +87,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
         {
             Debug.Log("im here user sent his fb pic");
             OpponentPicture = w.texture;
-            Debug.Log("OpponentPicture: " + OpponentPicture == null);
+            Debug.Log("OpponentPicture: " + (OpponentPicture == null));
             GotURLFromOpoonent = false;
 
             if (RequestForGame == true)
@@ -141,7 +141,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
         else
         {
             Debug.Log("downloadingfinishedMeGraph " + finishedMeGraph + "finishedPictureGraph  " + finishedPictureGraph);
-            StartCoroutine(DownloadPicture(userInfo.pictureUrl));
+            StartCoroutine(CheckIfDownloadIsOver());
         }
 
 
@@ -323,17 +323,18 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
 
             int _indexOfUserInLobby = Array.BinarySearch(usersInLobby, _Result[i].inviterId);
 
-            _pulledMail.Add(_Result[i]);
             // If found list the invitations
             if (_indexInInstalledList >= 0)
             {
                 // Add the friend to this list if not found in the list
                 FacebookFriendInfo faceBookInfo = FBInstalledFriends_fbID[_indexInInstalledList];
                 FBRequestsToPlay.Add(faceBookInfo);
+                // The row, the request and its mail share one index.
+                _pulledMail.Add(_Result[i]);
 
                 IUIListObject obj = sl_MessageCenter_List.CreateItem(InvitationsPrefab);
 
-                obj.gameObject.name = i.ToString();
+                obj.gameObject.name = (FBRequestsToPlay.Count - 1).ToString();
                 //add sprite controler buttons
                 obj.gameObject.transform.FindChild("PlayerReqName").
                     GetComponent<SpriteText>().Text = FBInstalledFriends_fbID[_indexInInstalledList].UserName;
@@ -348,7 +349,7 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
 
                 obj.gameObject.transform.FindChild("InvitiationAmount").
                     GetComponent<SpriteText>().Text =
-                    "Bet : " + _pulledMail[i].betAmount.ToString() + "$";
+                    "Bet : " + _Result[i].betAmount.ToString() + "$";
 
                 Debug.Log("_indexOfUserInLobby: " + _indexOfUserInLobby);
                 (obj.gameObject.transform.FindChild("RecievedButton").

@@ -560,8 +560,8 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
         }
         Debug.Log("GetRightDiagonalScore : Row = " + row + " col = " + col + "  i = " + i + " j = " + j);
         // Each window must stay inside rows 0..5 and columns 0..6, which is why i-3 is at least 0
-        // and j+3 is at most 6.
-        for (; i - 3 >= 0 && j + 3 <= 6; i--, j++)
+        // and j+3 is at most 6, and must hold (row, col), which is why i is at least row.
+        for (; i - 3 >= 0 && j + 3 <= 6 && i >= row; i--, j++)
         {
             score = 0;
             bootState = Constants.botState.Default;
@@ -634,8 +634,8 @@ public partial class SC_ForInALine_GameEngine : MonoBehaviour {
             j++;
             i++;
         }
-        // Keeps every 4-cell window inside rows 0..5 and columns 0..6.
-        for (; i + 3 <= 5 && j + 3 <= 6; i++, j++)
+        // Keeps every 4-cell window inside rows 0..5 and columns 0..6, and holding (row, col).
+        for (; i + 3 <= 5 && j + 3 <= 6 && i <= row; i++, j++)
         {
             score = 0;
             bootState = Constants.botState.Default;

@@ -102,7 +102,8 @@ public class SC_GuiManager : MonoBehaviour {
 	#region MonoDevelop
 
     /// <summary>
-    /// With no override, isTablet is left as it already stands, so only an override sets it here.
+    /// With no override, a phone or tablet platform sets isTablet from the screen size; otherwise it
+    /// is left as it already stands.
     /// Head must be set by setValueForeInstantiate before the prefab is loaded.
     /// </summary>
     public void InstantiateGame() {
@@ -116,6 +117,7 @@ public class SC_GuiManager : MonoBehaviour {
                 (iPhoneSettings.generation == iPhoneGeneration.iPad4Gen) ||
                 (iPhoneSettings.generation == iPhoneGeneration.iPadMini1Gen) ||
                 (iPhoneSettings.generation == iPhoneGeneration.iPadMini2Gen)) {
+                isTablet = IsTablet();
                 Debug.Log("isTablet : " + isTablet);
             }
         } else {
@@ -182,7 +184,7 @@ public class SC_GuiManager : MonoBehaviour {
 
             setValueForeInstantiate(isTablet);
 
-            // Scales the object named by Head, not the object found above.
+            // Scales the object named by Head, the one found above on a tablet.
             Resize(Head, current_x_position, current_y_position);
 
         }
@@ -265,7 +267,7 @@ public class SC_GuiManager : MonoBehaviour {
 	public bool IsTablet() {
 
         // Screen.dpi can be 0 when the platform does not report it, and the division then gives no
-        // usable size.
+        // usable size, so such a device is not taken for a tablet.
         float screenWidth = Screen.width / Screen.dpi;
 
         float screenHeight = Screen.height / Screen.dpi;
@@ -280,7 +282,7 @@ public class SC_GuiManager : MonoBehaviour {
         Debug.Log("screenHeight" + screenHeight);
         Debug.Log("size" + size);
         // If the diagonal size of the screen is 6" or more, the device is a tablet
-        if (size >= 6.0) {
+        if (size >= 6.0 && Screen.dpi > 0) {
             return true;
         } else {
             return false;
@@ -290,8 +292,7 @@ public class SC_GuiManager : MonoBehaviour {
     #endregion
 
     /// <summary>
-    /// Both branches set the same animation and Head; only the target width to height ratio
-    /// differs.
+    /// Both branches set the same animation; the target width to height ratio and Head differ.
     /// </summary>
     void setValueForeInstantiate(bool isTablet) {
         Debug.Log("OverridePrefabRef" + OverridePrefabRef + "Is tablet" + isTablet);
@@ -307,7 +308,7 @@ public class SC_GuiManager : MonoBehaviour {
             ratioTarget = 0.75f;
             AnimationInitialNumber = "5";
             AnimationInitialName = "Anim_CoinToss";
-            Head = DefinedVars.PlatformGenerations.Mobile.ToString();
+            Head = DefinedVars.PlatformGenerations.Tablet.ToString();
         }
 
 

@@ -66,6 +66,9 @@ public class SC_OnInstalledVisible : MonoBehaviour
 		Debug.Log ("IEnumerator DownloadPicture " + gameObject.name);
 		WWW w = new WWW (_Url);
 		yield return w;
+		// A failed download is neither shown nor kept, so the row tries again when shown.
+		if (w.error != null)
+			yield break;
 
 		gameObject.transform.FindChild ("PlayerProfilePic").gameObject.GetComponent<Renderer>().material.mainTexture = w.texture;
 		// Caching on the shared list lets the picture be reused after this row is disabled.

@@ -64,6 +64,9 @@ public class SC_OnInviteVisible : MonoBehaviour
 		Debug.Log ("IEnumerator DownloadPicture " + gameObject.name);
 		WWW w = new WWW (_Url);
 		yield return w;
+		// A failed download is neither shown nor kept, so the row tries again when shown.
+		if (w.error != null)
+			yield break;
 		
 		gameObject.transform.FindChild ("InviteablePlayerProfilePic").gameObject.GetComponent<Renderer>().material.mainTexture = w.texture;
 		// The parsed name must be a valid index into FBInvitableFriends, or this throws.

@@ -57,6 +57,9 @@ public class SC_OnPlayRequestVisible : MonoBehaviour
 		Debug.Log ("IEnumerator DownloadPicture " + gameObject.name);
 		WWW w = new WWW (_Url);
 		yield return w;
+		// A failed download is neither shown nor kept, so the row tries again when shown.
+		if (w.error != null)
+			yield break;
 		
 		gameObject.transform.FindChild ("PlayerReqProfilePic").gameObject.GetComponent<Renderer>().material.mainTexture = w.texture;
 		// int.Parse throws if the name is not a number, even though startDownload checked it

@@ -332,6 +332,20 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// Stops every coroutine this behaviour started.
+		/// </summary>
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in Engine.coroutines)
+			{
+				if (c.owner == this)
+				{
+					c.done = true;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Stops the coroutines this behaviour started by that method name.
 		/// </summary>
 		public void StopCoroutine(string methodName)

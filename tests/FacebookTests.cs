@@ -118,6 +118,15 @@ public class FacebookTests
 		Assert.True(Registered(Email));
 		Assert.Equal(Game.VirtualBalance(Email) + "$", Game.Text("Txt_Gui_Lobby_MoneyBox"));
 		Assert.True((bool)Game.Get(e, "inApp42Lobby"));
+		Assert.NotEqual("FacebookUser14", e.getConstant().UserPWD);
+		// The picture answer comes after the first check: the check repeats and the sign-up follows.
+		Game.Post("Service", "DeleteUser", "Email", Email);
+		Game.Set(e, "finishedMeGraph", true);
+		e.StartCoroutine(e.CheckIfDownloadIsOver());
+		Player.Run(1.5f);
+		Assert.False(Registered(Email));
+		e.OnPictureProfileGraphCallBack(SC_ForInALine_GameEngine.userInfo.pictureUrl);
+		Game.Until(() => Registered(Email));
 		// Again, with the App42 user left from before: it is found, not created.
 		Login(() => new UserService().CreateUser(Me, "pwd", "x@app42.com", new Answer()));
 		Assert.Equal("Lea Tal", Game.Text("Gui_Lobby_UserNameTxt"));
@@ -134,6 +143,8 @@ public class FacebookTests
 				Game.Post("Service", "DeleteMail", "DeviceUniqueIdentifier", id, "GameId", "Connect4Friends", "Id", m.Split('"')[3]);
 			}
 		}
+		// A mail from someone who is no friend is not listed, and the rows after it keep their places.
+		Game.Post("Service", "PushMail", "InviterId", "7999", "InvitedId", Me, "BetAmount", "9", "GameId", "Connect4Friends", "State", "VirtualCurrency");
 		Game.Post("Service", "PushMail", "InviterId", "7003", "InvitedId", Me, "BetAmount", "3", "GameId", "Connect4Friends", "State", "VirtualCurrency");
 		Game.Post("Service", "PushMail", "InviterId", "7002", "InvitedId", Me, "BetAmount", "5", "GameId", "Connect4Friends", "State", "VirtualCurrency");
 		Friend ben = null;
@@ -146,7 +157,7 @@ public class FacebookTests
 		// Delete Gil's request.
 		Game.Tap("FB_List_Recieved/0/DeleteMail");
 		Game.Tap("Tab_Buttons_DeleteMailConfirmation_Accept");
-		Game.Until(() => Mails(Me).Length == 1);
+		Game.Until(() => Mails(Me).Length == 2);
 		Assert.Equal("Ben Ora", Game.Text("FB_List_Recieved/0/PlayerReqName"));
 		// Send Ben a play request.
 		Game.Tap("Btn_Buttons_Facebook_PlayList");
@@ -154,10 +165,13 @@ public class FacebookTests
 		Game.Tap("Btn_Buttons_Facebook_Play_Send");
 		Assert.Equal(Constants.ErrorsMessages(Constants.MessageCode.SEND_MAIL_SUCCESS), Game.Text("ErrorMessage"));
 		Game.Until(() => Mails("7002").Any(m => m.Contains("\"InviterId\":\"7001\"")));
-		// Ben asks to play; Lea declines.
+		// Ben asks to play while Lea looks at the chip packs; Lea declines.
+		Game.Tap("Btn_Buttons_Facebook_Back");
+		Game.Tap("Btn_Buttons_Menu_Lobby_AddChips");
 		ben.C.sendPrivateChat(Me, "{\"Update\":\"AcceptPlayInvitation\",\"MoneyState\":\"VirtualCurrency\",\"senderFacebookId\":\"7002\",\"senderName\":\"Ben Ora\",\"PictureURL\":\"" + e.FBInstalledFriends[0].PictureURL + "\",\"BetAmount\":\"5\"}");
 		Game.Until(() => ben.Until(() => Game.Shown("Tab_Buttons_GameRequest")));
 		Assert.Equal("Ben Ora", Game.Text("Tab_Gui_GameRequest_UserName"));
+		Game.Until(() => !Game.Shown("Tab_Buttons_Menu_InApp"));
 		Game.Tap("Tab_Buttons_GameRequest_Decline");
 		Game.Until(() => ben.Until(() => ben.Chats.Contains("Decline")));
 		// Lea accepts Ben's request from the message centre; Ben answers Accept: Lea opens a private room.
@@ -168,7 +182,7 @@ public class FacebookTests
 		Game.Until(() => ben.Until(() => ben.Chats.Any(c => c.Contains("AcceptPlayInvitation"))));
 		ben.C.sendPrivateChat(Me, "Accept");
 		Game.Until(() => ben.Until(() => e.getConstant().IsHost && !string.IsNullOrEmpty(e.getConstant().RoomID)));
-		Game.Until(() => Mails(Me).Length == 0);
+		Game.Until(() => Mails(Me).Length == 1);
 	}
 
 	[Fact]
@@ -194,6 +208,9 @@ public class FacebookTests
 			Game.Until(() => invited.Count == 2);
 			Assert.Contains("inv-7004", invited[0]);
 			Assert.Contains("inv-7005", invited[1]);
+			// A reply that is no JSON object, as after a failure, reports an error.
+			Game.Call(typeof(FacebookKit), "InviteFriendsCallBack", new FBResult("", "Network error"));
+			Assert.Equal("error", invited[2]);
 		}
 		finally
 		{
@@ -266,5 +283,8 @@ public class FacebookTests
 		Assert.Equal(-1, FacebookFriendInfo.BinarySearchInList(list, "099"));
 		Assert.Equal(-1, FacebookFriendInfo.BinarySearchInList(list, "500"));
 		Assert.Equal(-1, FacebookFriendInfo.BinarySearchInList(list.Take(0).ToList(), "100"));
+		// Equals matches the same id only.
+		Assert.True(list[1].Equals("205") && list[1].Equals(new FacebookFriendInfo("205", "", "", false)));
+		Assert.False(list[1].Equals("100") || list[1].Equals(list[0]) || list[1].Equals("310"));
 	}
 }

@@ -170,6 +170,14 @@ public class GameTests
 			Game.Tap("Btn_Buttons_Menu_MainMenu_GuestLogin");
 			Assert.Contains(SC_AudioManager.audioSources, s => s.isPlaying && s.clip.name == "Sounds/Click");
 			audio = GameObject.Find("SC_GuiManager").GetComponent<SC_AudioManager>();
+			// A second background track ends the first one's repeats.
+			audio.shouldRepeat = true;
+			audio.PlayBackgroundSound("Click");
+			Player.Run(0.5f);
+			audio.PlayBackgroundSound("Win");
+			Player.Run(0.7f);
+			Assert.Equal("Sounds/Win", SC_AudioManager.backgroundAudioSource.clip.name);
+			audio.shouldRepeat = false;
 			audio.SetSound(false);
 			audio.SetSfx(false);
 			GameObject.Find("SC_GuiManager").GetComponent<SC_GuiManager>().SetNotifications(true);

@@ -90,6 +90,18 @@ public class MoneyTests
 		Fill("Btn_Buttons_RealMoney_Amount", "25");
 		Game.Tap("Btn_Buttons_RealMoney_CashIn");
 		ErrorBox(Constants.MessageCode.DepositeFailure);
+		// With the server out of reach the deposit still reports its failure.
+		object kit = Game.Get(Game.Engine, "sc_DataBaseKit"), address = Game.Get(kit, "address");
+		try
+		{
+			Game.Set(kit, "address", "http://127.0.0.1:9/");
+			Game.Tap("Btn_Buttons_RealMoney_CashIn");
+			ErrorBox(Constants.MessageCode.DepositeFailure);
+		}
+		finally
+		{
+			Game.Set(kit, "address", address);
+		}
 	}
 
 	[Fact]

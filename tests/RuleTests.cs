@@ -97,6 +97,10 @@ public class RuleTests
 		Assert.Equal(6, choose(Put(e, ".......", ".......", ".......", "......R", "......R", "YYY...R")));
 		// A win on the anti-diagonal whose top cell is in row 1.
 		Assert.Equal(5, choose(Put(e, ".......", ".......", "....RR.", "...RYY.", "..RYRR.", ".YYRYY.")));
+		// Three reds further along a column's diagonal, past its free cell, are no threat there: the
+		// yellow three is blocked instead.
+		Assert.Equal(6, choose(Put(e, ".......", "....R..", "...RY..", "..RYY.Y", "..RYR.Y", "..YRY.Y")));
+		Assert.Equal(0, choose(Put(e, ".......", ".Y.....", ".R.....", "YY..R..", "YR.YYR.", "YY.RYYR")));
 	}
 
 	[Fact]

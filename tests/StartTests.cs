@@ -18,5 +18,6 @@ public class StartTests
 		Game.GuestToLobby();
 		int balance = Game.VirtualBalance(SystemInfo.deviceUniqueIdentifier);
 		Assert.Equal(balance + "$", Game.Text("Txt_Gui_Lobby_MoneyBox"));
+		Assert.NotEqual("Guest", Game.Constants.UserPWD);
 	}
 }
